@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json;
+
+namespace SimpleInstaller
+{
+    class App
+    {
+
+        static string path;
+        static string type;
+        static string output;
+        static int actionArgIdx;
+
+        static void Main(string[] args)
+        {
+            DateTime start = DateTime.Now;
+
+                foreach (string arg in args)
+                {
+                    List<string> toList = args.ToList<string>();
+                    int idx = toList.FindIndex(a => a == arg);
+                    switch(ArgHandler.Read(arg))
+                    {
+                        case 0:
+                            type = "i";
+                            actionArgIdx = idx + 1;
+                            break;
+                        case 1:
+                            type = "u";
+                            actionArgIdx = idx + 1;
+                            break;
+                        case 2:
+                            output = args[idx + 1];
+                            break;
+                        case 3:
+                            path = args[idx + 1];
+                            break;
+
+                    }   
+                }   
+
+                if(type == "i")
+                {
+                    InstallConfig config = Installer.InitializeInstall(args[actionArgIdx], path + "/" + args[actionArgIdx], output + "/" + args[actionArgIdx]);
+
+                    Installer.Install(config);
+                }else if(type == "u")
+                {
+                    Installer.Uninstall(new InstallConfig("", path + args[actionArgIdx], output + "/" + args[actionArgIdx], true, true));
+                }
+
+
+                DateTime end = DateTime.Now;
+                TimeSpan elapsed = end.Subtract(start);
+                double time = elapsed.TotalSeconds;
+               
+
+                Console.WriteLine($"Finished in {time} seconds");
+                Console.WriteLine("Press ENTER to continute...");
+                Console.ReadLine();
+           
+        }
+        
+    }
+}
