@@ -37,6 +37,11 @@ namespace SimpleInstaller
                         case 3:
                             path = args[idx + 1];
                             break;
+                        case 4:
+                            Console.WriteLine("Usage:");
+                            Console.WriteLine("  /i NAME /p PATH /o OUTPUT    installs the package PATH/NAME.si into OUTPUT/NAME");
+                            Console.WriteLine("  /u NAME /p PATH /o OUTPUT    uninstalls it");
+                            break;
 
                     }   
                 }   

@@ -95,7 +95,7 @@ namespace SimpleInstaller
                 {
                     File.Delete(f);
                 }
-                Directory.Delete(output + "/" + name);
+                Directory.Delete(output + "/" + name, true);
                 
             }
         }
