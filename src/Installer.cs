@@ -47,7 +47,7 @@ namespace SimpleInstaller
                 + "\n## " 
                 + parsedPackage.description + "\n");
 
-            WebClient wc = new WebClient();
+            using WebClient wc = new WebClient();
 
             foreach (KeyValuePair<string, string> kvp in parsedPackage.files)
             {
