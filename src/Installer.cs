@@ -51,7 +51,7 @@ namespace SimpleInstaller
 
             foreach (KeyValuePair<string, string> kvp in parsedPackage.files)
             {
-                byte[] files = wc.DownloadData(kvp.Value); 
+                byte[] bytes = wc.DownloadData(kvp.Value); 
                 string outputFile = config.output + "/" + config.name + "/" + kvp.Key;
                 EnsureInside(config.output + "/" + config.name, outputFile);
                 int lastSlash = outputFile.LastIndexOf('/');
@@ -65,7 +65,7 @@ namespace SimpleInstaller
                     }
                 }
 
-                File.WriteAllBytes(outputFile, files);
+                File.WriteAllBytes(outputFile, bytes);
                 File.AppendAllText(config.output + "/" + config.name + ".silog", "Wrote file to " + kvp.Key + "\n");
             }
         }
