@@ -19,8 +19,7 @@ namespace SimpleInstaller
 
                 foreach (string arg in args)
                 {
-                    List<string> toList = args.ToList<string>();
-                    int idx = toList.FindIndex(a => a == arg);
+                    int idx = args.ToList().FindIndex(a => a == arg);
                     switch(ArgHandler.Read(arg))
                     {
                         case 0:
@@ -57,9 +56,7 @@ namespace SimpleInstaller
                 }
 
 
-                DateTime end = DateTime.Now;
-                TimeSpan elapsed = end.Subtract(start);
-                double time = elapsed.TotalSeconds;
+                double time = DateTime.Now.Subtract(start).TotalSeconds;
                
 
                 Console.WriteLine($"Finished in {time} seconds");

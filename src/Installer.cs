@@ -27,9 +27,7 @@ namespace SimpleInstaller
             int idx = config.path.Length - namelength;
             string root = config.path.Remove(idx);
 
-            string json;
-
-            json = File.ReadAllText(root + "/" + config.name + ".si");
+            string json = File.ReadAllText(root + "/" + config.name + ".si");
 
             InstallPackage parsedPackage = JsonConvert.DeserializeObject<InstallPackage>(json);
 
